@@ -1,0 +1,10 @@
+namespace AchievementsManager {
+    using UnityEngine;
+
+    [AddComponentMenu("Achievement Manager/Notification Banner")]
+    public abstract class NotificationBanner : MonoBehaviour {
+        public abstract void Show(Achievement achievement);
+        public abstract void Show (Leaderboard Leaderboard);
+        public abstract void Show(string message);
+    }
+}
