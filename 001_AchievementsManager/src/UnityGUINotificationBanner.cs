@@ -15,6 +15,15 @@ public class UnityGUINotificationBanner : AchievementsManager.NotificationBanner
         Invoke("Hide", 3.0f);
     }
 
+    public override void Show(AchievementsManager.Leaderboard leaderboard)
+    {
+        gameObject.SetActive(true);
+        CancelInvoke();
+        title = leaderboard.ID;
+        desc = leaderboard.Score.ToString();
+        Invoke("Hide", 3.0f);
+    }
+
     public override void Show(string message)
     {
         gameObject.SetActive(true);

@@ -1,0 +1,111 @@
+using System.Text.RegularExpressions;
+using AchievementsManager;
+using UnityEngine;
+using Xunit;
+
+// The manager and the engine's stand-in hold static state.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class AchievementTests {
+    private readonly StringWriter _log = new();
+
+    public AchievementTests() {
+        Engine.Clear();
+        PlayerPrefs.DeleteKey("SAVE");
+        Social.Progress.Clear();
+        Social.localUser.SignInAccepted = true;
+        Console.SetOut(_log);
+    }
+
+    private static GameObject StartScene() {
+        var manager = Scene.Manager();
+        Engine.RunFrame(0);
+        return manager;
+    }
+
+    [Fact]
+    public void StartWithNoSaveWritesCleanListAndFillsAchievements() {
+        StartScene();
+
+        Assert.Equal(2, Regex.Count(PlayerPrefs.GetString("SAVE"), "<Progress>0</Progress>"));
+        Assert.Equal(new[] { "explorer", "walker" }, AchievementsServiceManager.Achievements.Keys.Cast<string>().Order());
+    }
+
+    [Fact]
+    public void SecondManagerDestroysItself() {
+        var first = StartScene();
+        var second = StartScene();
+        Engine.RunFrame(0.2f);
+
+        Assert.True(second == null);
+        Assert.Same(first.GetComponent<AchievementsServiceManager>(), AchievementsServiceManager.Instance);
+        Assert.Contains("Only one instance", _log.ToString());
+    }
+
+    [Fact]
+    public void CompletingSavesReportsAndShowsBannerForThreeSeconds() {
+        var walker = StartScene().GetComponent<Walker>();
+        for (var i = 0; i < 3; i++) { walker.AddProgress(); }
+        Assert.Null(GameObject.Find("Notification Banner"));
+
+        walker.AddProgress();
+        Engine.RunFrame(1);
+
+        Assert.Matches(@"<ID>walker</ID>\s*<Progress>100</Progress>", PlayerPrefs.GetString("SAVE"));
+        Assert.Equal(100, Social.Progress["walker"]);
+        Assert.Contains("(x:832, y:10, width:256, height:55) Walker", _log.ToString());
+        Assert.Contains("Take four walks", _log.ToString());
+        Engine.RunFrame(2);
+        Assert.Null(GameObject.Find("Notification Banner"));
+    }
+
+    [Fact]
+    public void NewManagerRestoresSavedProgress() {
+        StartScene().GetComponent<Walker>().AddProgress();
+        Engine.Clear();
+
+        Assert.Equal(25, StartScene().GetComponent<Walker>().PercentCompleted);
+    }
+
+    [Fact]
+    public void OwnerSetsOwnershipAndUnknownIdIsIgnored() {
+        var walker = StartScene().GetComponent<Walker>();
+        var player = Scene.Player();
+        new GameObject("Stranger").AddComponent<AchievementOwner>().Achievement = "unknown";
+        Engine.RunFrame(0);
+
+        Assert.Same(player, walker.Owner);
+        Assert.Contains("[walker] Initialize, owner: Player", _log.ToString());
+    }
+
+    [Fact]
+    public void ResetDeletesSaveAndResetsGameCenter() {
+        StartScene().GetComponent<Walker>().AddProgress();
+
+        AchievementsServiceManager.Reset();
+
+        Assert.False(PlayerPrefs.HasKey("SAVE"));
+        Assert.Empty(Social.Progress);
+        Assert.Contains("Achievements Reset: True", _log.ToString());
+    }
+
+    [Fact]
+    public void UnauthenticatedPlatformIsSkipped() {
+        Social.localUser.SignInAccepted = false;
+        StartScene().GetComponent<Explorer>().Complete();
+
+        Assert.Empty(Social.Progress);
+        Assert.Contains("<Progress>100</Progress>", PlayerPrefs.GetString("SAVE"));
+    }
+
+    [Fact]
+    public void MissingBannerPrefabIsLoggedAndReportsStillGoOnline() {
+        var manager = Scene.Manager();
+        manager.GetComponent<AchievementsServiceManager>().NotificationBannerPrefab = null;
+        Engine.RunFrame(0);
+        manager.GetComponent<Explorer>().Complete();
+
+        Assert.Contains("A notification banner prefab must be provided.", _log.ToString());
+        Assert.Equal(100, Social.Progress["explorer"]);
+    }
+}
