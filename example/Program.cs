@@ -16,8 +16,11 @@ for (var i = 0; i < walker.TargetProgress; i++) { walker.AddProgress(); }
 Scene.Frames(4);
 manager.GetComponent<Explorer>().Complete();
 Scene.Frames(4);
+manager.GetComponent<HighScore>().ReportScore(1200);
+Scene.Frames(4);
 
 foreach (var report in Social.Progress) { Debug.Log($"Game Center holds [{report.Key}] at {report.Value}%"); }
+foreach (var score in Social.Scores) { Debug.Log($"Game Center holds [{score.Key}] score {score.Value}"); }
 
 /// <summary>
 /// The game's scene, as it is set up in the editor.
@@ -38,12 +41,14 @@ public static class Scene {
         var explorer = manager.AddComponent<Explorer>();
         explorer.Title = "Explorer";
         explorer.Description = "Find the hidden room";
+        manager.AddComponent<HighScore>();
         return manager;
     }
 
     public static GameObject Player() {
         var player = new GameObject("Player");
         player.AddComponent<AchievementOwner>().Achievement = "walker";
+        player.AddComponent<LeaderboardOwner>().Leaderboard = "high_score";
         return player;
     }
 
@@ -64,4 +69,9 @@ public class Walker : Achievement {
 public class Explorer : Achievement {
     public override string ID => "explorer";
     public override void Initialize(GameObject owner) => Debug.Log($"[{ID}] Initialize, owner: {owner.name}");
+}
+
+public class HighScore : Leaderboard {
+    public override string ID => "high_score";
+    public override void Initialize(MonoBehaviour owner) => Debug.Log($"[{ID}] Initialize, owner: {owner.gameObject.name}");
 }

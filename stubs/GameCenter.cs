@@ -15,9 +15,15 @@ namespace UnityEngine {
     public static class Social {
         public static readonly LocalUser localUser = new();
         public static readonly Dictionary<string, double> Progress = new();
+        public static readonly Dictionary<string, long> Scores = new();
 
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback) {
             Progress[achievementID] = progress;
+            callback(true);
+        }
+
+        public static void ReportScore(long score, string board, Action<bool> callback) {
+            Scores[board] = score;
             callback(true);
         }
     }

@@ -13,6 +13,7 @@ public class AchievementTests {
         Engine.Clear();
         PlayerPrefs.DeleteKey("SAVE");
         Social.Progress.Clear();
+        Social.Scores.Clear();
         Social.localUser.SignInAccepted = true;
         Console.SetOut(_log);
     }
@@ -107,5 +108,25 @@ public class AchievementTests {
 
         Assert.Contains("A notification banner prefab must be provided.", _log.ToString());
         Assert.Equal(100, Social.Progress["explorer"]);
+    }
+
+    [Fact]
+    public void ReportedScoreReachesGameCenterAndBanner() {
+        StartScene().GetComponent<HighScore>().ReportScore(1200);
+        Engine.RunFrame(1);
+
+        Assert.Equal(1200, Social.Scores["high_score"]);
+        Assert.Contains("GUI.Box (x:832, y:10, width:256, height:55) high_score", _log.ToString());
+        Assert.Contains("GUI.Label (x:832, y:45, width:256, height:55) 1200", _log.ToString());
+    }
+
+    [Fact]
+    public void LeaderboardOwnerSetsOwnership() {
+        var highScore = StartScene().GetComponent<HighScore>();
+        var owner = Scene.Player().GetComponent<LeaderboardOwner>();
+        Engine.RunFrame(0);
+
+        Assert.Same(owner, highScore.Owner);
+        Assert.Contains("[high_score] Initialize, owner: Player", _log.ToString());
     }
 }

@@ -72,6 +72,11 @@ namespace AchievementsManager {
             } else {
                 LoadAchievements();                
             }
+
+            Leaderboards = new Hashtable();
+            foreach (var leaderboard in GetComponents<Leaderboard>()) {
+                Leaderboards.Add(leaderboard.ID, leaderboard);
+            }
         }
 
         private void LoadAchievements() {
@@ -244,6 +249,19 @@ namespace AchievementsManager {
 
             if (achievement) {
                 achievement.Owner = requester;
+            }
+        }
+
+        /// <summary>
+        /// Sets the leaderboard owner, as SetAchievementOwnership does for achievements
+        /// </summary>
+        /// <param name="id">Identifier</param>
+        /// <param name="requester">Requester.</param>
+        public void SetLeaderboardOwnership(string id, MonoBehaviour requester) {
+            var leaderboard = (Leaderboard)Leaderboards[id];
+
+            if (leaderboard) {
+                leaderboard.Owner = requester;
             }
         }
     }

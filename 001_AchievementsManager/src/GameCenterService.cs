@@ -33,6 +33,9 @@ namespace AchievementsManager {
         }
 
         public override void ReportScore(Leaderboard leaderboard) {
+            Social.ReportScore(leaderboard.Score, leaderboard.ID, (result) => {
+                Debug.Log(string.Format("[{0}] {1}", leaderboard.ID, result ? "Reported" : "Not Reported"));
+            });
         }
     }
 }

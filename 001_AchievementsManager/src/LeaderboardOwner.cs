@@ -8,7 +8,7 @@ namespace AchievementsManager {
         // Use this for initialization
         private void Start() {
             Debug.Log("Setting ownership");
-            Debug.LogWarning("Leaderboards not supported on current platform.");
+            AchievementsServiceManager.Instance.SetLeaderboardOwnership(Leaderboard, this);
         }
     }
 }
