@@ -22,6 +22,10 @@ Scene.Frames(4);
 foreach (var report in Social.Progress) { Debug.Log($"Game Center holds [{report.Key}] at {report.Value}%"); }
 foreach (var score in Social.Scores) { Debug.Log($"Game Center holds [{score.Key}] score {score.Value}"); }
 
+var rootCheck = isRooted.Instance;
+Engine.RunFrame(0);
+Debug.Log("isRoot: " + rootCheck.isRoot);
+
 /// <summary>
 /// The game's scene, as it is set up in the editor.
 /// </summary>

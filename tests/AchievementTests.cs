@@ -15,6 +15,7 @@ public class AchievementTests {
         Social.Progress.Clear();
         Social.Scores.Clear();
         Social.localUser.SignInAccepted = true;
+        Environment.SetEnvironmentVariable("UNITY_PLATFORM", null);
         Console.SetOut(_log);
     }
 
@@ -128,5 +129,31 @@ public class AchievementTests {
 
         Assert.Same(owner, highScore.Owner);
         Assert.Contains("[high_score] Initialize, owner: Player", _log.ToString());
+    }
+
+    [Fact]
+    public void RootCheckOffAndroidStaysFalse() {
+        var rootCheck = isRooted.Instance;
+        Engine.RunFrame(0);
+
+        Assert.False(rootCheck.isRoot);
+        Assert.Contains("[isRooted] This asset works on android devices only.", _log.ToString());
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void RootCheckOnAndroidFindsSu(bool withSu) {
+        var device = Directory.CreateTempSubdirectory().FullName;
+        Directory.CreateDirectory(Path.Combine(device, "system/xbin"));
+        if (withSu) { File.WriteAllText(Path.Combine(device, "system/xbin/su"), ""); }
+        Environment.SetEnvironmentVariable("UNITY_PLATFORM", "Android");
+        Environment.SetEnvironmentVariable("ANDROID_DEVICE_ROOT", device);
+
+        var rootCheck = isRooted.Instance;
+        Engine.RunFrame(0);
+
+        Assert.Equal(withSu, rootCheck.isRoot);
+        Assert.Contains(withSu ? "device is rooted" : "device is clean", _log.ToString());
     }
 }
