@@ -44,10 +44,14 @@ public class AchievementTests {
         Assert.Contains("Only one instance", _log.ToString());
     }
 
-    [Fact]
-    public void CompletingSavesReportsAndShowsBannerForThreeSeconds() {
+    // 12 ticks of 100 / 12 reach 100 neither in integers nor in summed doubles.
+    [Theory]
+    [InlineData(4)]
+    [InlineData(12)]
+    public void CompletingSavesReportsAndShowsBannerForThreeSeconds(int ticks) {
         var walker = StartScene().GetComponent<Walker>();
-        for (var i = 0; i < 3; i++) { walker.AddProgress(); }
+        walker.TargetProgress = ticks;
+        for (var i = 1; i < ticks; i++) { walker.AddProgress(); }
         Assert.Null(GameObject.Find("Notification Banner"));
 
         walker.AddProgress();
@@ -100,14 +104,16 @@ public class AchievementTests {
         Assert.Contains("<Progress>100</Progress>", PlayerPrefs.GetString("SAVE"));
     }
 
-    [Fact]
-    public void MissingBannerPrefabIsLoggedAndReportsStillGoOnline() {
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void MissingBannerIsSkippedAndReportsStillGoOnline(bool prefabWithoutBanner) {
         var manager = Scene.Manager();
-        manager.GetComponent<AchievementsServiceManager>().NotificationBannerPrefab = null;
+        manager.GetComponent<AchievementsServiceManager>().NotificationBannerPrefab = prefabWithoutBanner ? new GameObject("Plain Prefab") : null;
         Engine.RunFrame(0);
         manager.GetComponent<Explorer>().Complete();
 
-        Assert.Contains("A notification banner prefab must be provided.", _log.ToString());
+        Assert.NotEqual(prefabWithoutBanner, _log.ToString().Contains("A notification banner prefab must be provided."));
         Assert.Equal(100, Social.Progress["explorer"]);
     }
 

@@ -24,9 +24,9 @@ namespace AchievementsManager {
 
         public void AddProgress() {
             if (!this.Completed) {
-                // Integer division gives the step per tick. For example, TargetProgress 4 adds 25
-                // per call, so four calls reach 100.
-                PercentCompleted += (100 / TargetProgress); // divide progress for each possible ticks to complete
+                // Progress moves to the next of TargetProgress equal steps, worked out from the tick
+                // count so that the last tick reaches exactly 100 (TargetProgress 4 adds 25 per call).
+                PercentCompleted = (System.Math.Round(PercentCompleted * TargetProgress / 100) + 1) * 100.0 / TargetProgress; // divide progress for each possible ticks to complete
                 Debug.Log(string.Format("[{0}] Progress:{1}", ID, PercentCompleted));
                 AchievementsServiceManager.Instance.ReportProgress(this);
             }

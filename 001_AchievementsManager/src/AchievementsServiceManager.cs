@@ -133,7 +133,7 @@ namespace AchievementsManager {
             // This is null if the prefab lacks a NotificationBanner. The reporting methods check
             // it before use.
             _notificationBanner = notificationBannerGameObject.GetComponent<NotificationBanner>();
-            _notificationBanner.gameObject.SetActive(false);
+            notificationBannerGameObject.SetActive(false);
         }
 
         /// <summary>
