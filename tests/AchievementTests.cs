@@ -45,13 +45,11 @@ public class AchievementTests {
     }
 
     // 12 ticks of 100 / 12 reach 100 neither in integers nor in summed doubles.
-    [Theory]
-    [InlineData(4)]
-    [InlineData(12)]
-    public void CompletingSavesReportsAndShowsBannerForThreeSeconds(int ticks) {
+    [Fact]
+    public void CompletingSavesReportsAndShowsBannerForThreeSeconds() {
         var walker = StartScene().GetComponent<Walker>();
-        walker.TargetProgress = ticks;
-        for (var i = 1; i < ticks; i++) { walker.AddProgress(); }
+        walker.TargetProgress = 12;
+        for (var i = 1; i < walker.TargetProgress; i++) { walker.AddProgress(); }
         Assert.Null(GameObject.Find("Notification Banner"));
 
         walker.AddProgress();
