@@ -48,7 +48,7 @@ namespace AchievementsManager {
         }
 
         /// <summary>
-        /// Signs the in.
+        /// Authenticates each attached platform.
         /// </summary>
         private void SignIn() {
             // This fills _onlineServices. ReportProgress and ReportScore iterate it, so it must
@@ -93,18 +93,18 @@ namespace AchievementsManager {
             // without a matching component are dropped. Hashtable.Add throws ArgumentException if
             // two components share an ID.
             foreach (var attachedAchievement in attachedAchievements) {
-                var c = true;
+                var notSaved = true;
                 foreach (var achievement in localData) {
                     if (string.Compare(attachedAchievement.ID, achievement.ID) == 0) {
                         // Restoring a value that differs from the initial 0 leaves ProgressChanged
                         // true until its first read.
                         attachedAchievement.PercentCompleted = achievement.Progress;
                         Achievements.Add(achievement.ID, attachedAchievement);
-                        c = false;
+                        notSaved = false;
                         break;
                     }
                 }
-                if (c) {
+                if (notSaved) {
                     Achievements.Add(attachedAchievement.ID, attachedAchievement);
                 }
             }
@@ -158,11 +158,11 @@ namespace AchievementsManager {
         /// </summary>
         private void CreateCleanList() {
             Achievements = new Hashtable();
-            var attachedAchivements = GetComponents<Achievement>();
-            AchievementData[] data = new AchievementData[attachedAchivements.Length];
+            var attachedAchievements = GetComponents<Achievement>();
+            AchievementData[] data = new AchievementData[attachedAchievements.Length];
 
-            for (int i = 0; i < attachedAchivements.Length; i++) {
-                data[i] = new AchievementData { ID = attachedAchivements[i].ID, Hidden = attachedAchivements[i].Hidden, Progress = 0d };
+            for (int i = 0; i < attachedAchievements.Length; i++) {
+                data[i] = new AchievementData { ID = attachedAchievements[i].ID, Hidden = attachedAchievements[i].Hidden, Progress = 0d };
             }
 
             var serialized = StringSerializer.Serialize(data);
@@ -178,8 +178,8 @@ namespace AchievementsManager {
             PlayerPrefs.DeleteKey("SAVE");           
             // Reset is static and can run before any manager has loaded its services.
             if (_onlineServices != null) {
-                foreach (AchievementServicePlatform services in _onlineServices) {
-                    services.Reset();
+                foreach (AchievementServicePlatform service in _onlineServices) {
+                    service.Reset();
                 }
             }
         }
@@ -191,8 +191,8 @@ namespace AchievementsManager {
         private bool HasMultipleInstances() {
             // FindObjectsOfType includes this instance, so a count above one means another manager
             // exists.
-            var nManagersInScene = (AchievementsServiceManager[])FindObjectsOfType(typeof(AchievementsServiceManager));
-            if (nManagersInScene.Length > 1) {
+            var managersInScene = (AchievementsServiceManager[])FindObjectsOfType(typeof(AchievementsServiceManager));
+            if (managersInScene.Length > 1) {
                 Debug.LogError("Only one instance of Achievement Manager must exist. Please delete any additional instances.");
                 return true;
             }

@@ -4,7 +4,7 @@ namespace AchievementsManager {
     [AddComponentMenu("Achievement Manager/Notification Banner")]
     public abstract class NotificationBanner : MonoBehaviour {
         public abstract void Show(Achievement achievement);
-        public abstract void Show (Leaderboard Leaderboard);
+        public abstract void Show (Leaderboard leaderboard);
         public abstract void Show(string message);
     }
 }

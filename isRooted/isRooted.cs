@@ -4,8 +4,8 @@ public class isRooted : MonoBehaviour
 {
 	public		bool		isRoot;
 	AndroidJavaClass		isRootedPlugin;
-	string		str;
-	private static	string	defaultStr =
+	string		message;
+	private static	string	defaultMessage =
 		"[isRooted] This asset works on android devices only.";
 
 	private static isRooted _instance;
@@ -43,8 +43,8 @@ public class isRooted : MonoBehaviour
 			isRootedPlugin.CallStatic("isRooted");
 		else
 		{
-			str = defaultStr;
-			Debug.Log(str);
+			message = defaultMessage;
+			Debug.Log(message);
 		}
 	}
 
@@ -60,19 +60,19 @@ public class isRooted : MonoBehaviour
 
 			if(isRoot == true)
 			{
-				str = "[isRooted] This android device is rooted.";
-				Debug.Log(str);
+				message = "[isRooted] This android device is rooted.";
+				Debug.Log(message);
 			}
 			else
 			{
-				str = "[isRooted] This android device is clean.";
-				Debug.Log(str);
+				message = "[isRooted] This android device is clean.";
+				Debug.Log(message);
 			}
 		}
 		else
 		{
-			str = defaultStr;
-			Debug.Log(str);
+			message = defaultMessage;
+			Debug.Log(message);
 		}
 	}
 
