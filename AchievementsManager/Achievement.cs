@@ -26,7 +26,7 @@ namespace AchievementsManager {
             if (!this.Completed) {
                 // Progress moves to the next of TargetProgress equal steps, worked out from the tick
                 // count so that the last tick reaches exactly 100 (TargetProgress 4 adds 25 per call).
-                PercentCompleted = (System.Math.Round(PercentCompleted * TargetProgress / 100) + 1) * 100.0 / TargetProgress; // divide progress for each possible ticks to complete
+                PercentCompleted = (System.Math.Round(PercentCompleted * TargetProgress / 100) + 1) * 100.0 / TargetProgress;
                 Debug.Log(string.Format("[{0}] Progress:{1}", ID, PercentCompleted));
                 AchievementsServiceManager.Instance.ReportProgress(this);
             }

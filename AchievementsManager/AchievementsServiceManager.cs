@@ -1,8 +1,6 @@
 namespace AchievementsManager {
     using UnityEngine;
     using System.Collections;
-    using AchievementsManager;
-    using UnityEngine.SocialPlatforms;
 
     /// <summary>
     /// MonoBehavior that lives in the first scene of the game, which handles all communications to the

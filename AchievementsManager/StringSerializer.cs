@@ -7,24 +7,20 @@ namespace AchievementsManager {
             // Serialize uses the runtime type of obj, so Deserialize must be called with the same
             // type, as AchievementData[] here.
             var xmlSerializer = new XmlSerializer(obj.GetType());
-            string serialized;
 
             using (var stringWriter = new StringWriter()) {
                 xmlSerializer.Serialize(stringWriter, obj);
-                serialized = stringWriter.ToString();
+                return stringWriter.ToString();
             }
-            return serialized;
         }
 
         public static T Deserialize<T> (string data) {
             var xmlSerializer = new XmlSerializer(typeof(T));
-            T deserialized;
             using (var stringReader = new StringReader(data)) {
                 // XmlSerializer throws InvalidOperationException if the string is not valid XML
                 // for T.
-                deserialized = (T)xmlSerializer.Deserialize(stringReader);
+                return (T)xmlSerializer.Deserialize(stringReader);
             }
-            return deserialized;
         }
     }
 }

@@ -58,7 +58,7 @@ public class isRooted : MonoBehaviour
 				string.Equals(strSend, "isRooted",
 						System.StringComparison.OrdinalIgnoreCase);
 
-			if(isRoot == true)
+			if(isRoot)
 			{
 				message = "[isRooted] This android device is rooted.";
 				Debug.Log(message);
